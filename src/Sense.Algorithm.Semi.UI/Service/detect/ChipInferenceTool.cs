@@ -1,6 +1,5 @@
 using HalconDotNet;
 using System.Drawing;
-using Sense.Algorithm.Semi;
 
 namespace Sense.Algorithm.Chip
 {

@@ -280,6 +280,7 @@ namespace Sense.Algorithm.Chip
             _hWin.HMouseMove += _hWin_HMouseMove;
             _hWin.HMouseUp += _hWin_HMouseUp;
             _hWin.MouseLeave += _hWin_MouseLeave;
+            _hWin.ContextMenuStrip = contextMenuStrip1;
             _hWin.HalconWindow.SetDraw("margin");
             _hWin.HalconWindow.SetColored(12);
             _hWin.KeyDown += _hWin_KeyDown;
@@ -824,7 +825,7 @@ namespace Sense.Algorithm.Chip
             {
                 if (_imgSpace == 0)
                 {
-                    SetHImage(_hImage);
+                    SetHImage(_oImage);
                 }
                 else
                 {
