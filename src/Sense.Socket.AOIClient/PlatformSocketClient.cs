@@ -13,12 +13,12 @@ namespace Sense.Socket.AOIClient
 
         public string Host { get; set; } = "localhost";
         public int Port { get; set; } = 6100;
-        /// <summary>收发超时(毫秒)</summary>
-        public int Timeout { get; set; } = 3000;
     }
 
     public static class PlatformSocketHandler
     {
+        private const int TimeoutMs = 3000;    // 连接和收发超时
+
         /// <summary>按名称向平台取配置文件，连接失败返回 IsSuccess=false</summary>
         public static BlobConfigReply GetBlobConfigByName(PlatformSocketClient client, string materialID, string blobName, string extra)
         {
@@ -27,9 +27,9 @@ namespace Sense.Socket.AOIClient
             {
                 using (TcpClient tcp = new TcpClient())
                 {
-                    tcp.ReceiveTimeout = client.Timeout;
-                    tcp.SendTimeout = client.Timeout;
-                    if (!tcp.ConnectAsync(client.Host, client.Port).Wait(client.Timeout))
+                    tcp.ReceiveTimeout = TimeoutMs;
+                    tcp.SendTimeout = TimeoutMs;
+                    if (!tcp.ConnectAsync(client.Host, client.Port).Wait(TimeoutMs))
                     {
                         throw new TimeoutException("connect timeout");
                     }

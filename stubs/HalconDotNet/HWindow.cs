@@ -163,17 +163,11 @@ namespace HalconDotNet
 
     public class HMouseEventArgs : EventArgs
     {
-        public HMouseEventArgs(MouseButtons button, double x, double y, int delta)
+        public HMouseEventArgs(int delta)
         {
-            Button = button;
-            X = x;
-            Y = y;
             Delta = delta;
         }
 
-        public MouseButtons Button { get; }
-        public double X { get; }        // column, image coordinates
-        public double Y { get; }        // row, image coordinates
         public int Delta { get; }
     }
 
@@ -198,34 +192,28 @@ namespace HalconDotNet
         public event HMouseEventHandler HMouseUp;
         public event HMouseEventHandler HMouseWheel;
 
-        private HMouseEventArgs ToH(MouseEventArgs e)
-        {
-            PointF p = HalconWindow.ToImage(e.Location);
-            return new HMouseEventArgs(e.Button, p.X, p.Y, e.Delta);
-        }
-
         protected override void OnMouseDown(MouseEventArgs e)
         {
             base.OnMouseDown(e);
-            HMouseDown?.Invoke(this, ToH(e));
+            HMouseDown?.Invoke(this, new HMouseEventArgs(e.Delta));
         }
 
         protected override void OnMouseMove(MouseEventArgs e)
         {
             base.OnMouseMove(e);
-            HMouseMove?.Invoke(this, ToH(e));
+            HMouseMove?.Invoke(this, new HMouseEventArgs(e.Delta));
         }
 
         protected override void OnMouseUp(MouseEventArgs e)
         {
             base.OnMouseUp(e);
-            HMouseUp?.Invoke(this, ToH(e));
+            HMouseUp?.Invoke(this, new HMouseEventArgs(e.Delta));
         }
 
         protected override void OnMouseWheel(MouseEventArgs e)
         {
             base.OnMouseWheel(e);
-            HMouseWheel?.Invoke(this, ToH(e));
+            HMouseWheel?.Invoke(this, new HMouseEventArgs(e.Delta));
         }
 
         protected override void OnPaint(PaintEventArgs e)
