@@ -49,8 +49,8 @@ namespace Sense.Algorithm.Chip.Tests
             return new[] { r1, c1, r2, c2 };
         }
 
-        /// <summary>Clicks the right-click menu's entry along the texts given.</summary>
-        public void Click(params string[] path)
+        /// <summary>The right-click menu's entry along the texts given.</summary>
+        private ToolStripMenuItem MenuItem(string[] path)
         {
             ToolStripItemCollection items = Render.HWin.ContextMenuStrip.Items;
             ToolStripMenuItem item = null;
@@ -59,17 +59,17 @@ namespace Sense.Algorithm.Chip.Tests
                 item = items.OfType<ToolStripMenuItem>().Single(i => i.Text == text);
                 items = item.DropDownItems;
             }
-            item.PerformClick();
+            return item;
+        }
+
+        public void Click(params string[] path)
+        {
+            MenuItem(path).PerformClick();
         }
 
         public IEnumerable<string> MenuTexts(params string[] path)
         {
-            ToolStripItemCollection items = Render.HWin.ContextMenuStrip.Items;
-            foreach (string text in path)
-            {
-                items = items.OfType<ToolStripMenuItem>().Single(i => i.Text == text).DropDownItems;
-            }
-            return items.Cast<ToolStripItem>().Select(i => i.Text).ToList();
+            return MenuItem(path).DropDownItems.Cast<ToolStripItem>().Select(i => i.Text).ToList();
         }
 
         /// <summary>The mouse wheel over the window at (x, y), with the cursor there.</summary>

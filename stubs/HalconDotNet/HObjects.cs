@@ -133,11 +133,14 @@ namespace HalconDotNet
             HXLDCont cont = new HXLDCont();
             foreach (RectangleF r in Rectangles)
             {
-                float top = r.Top - 0.5f, left = r.Left - 0.5f, bottom = r.Bottom + 0.5f, right = r.Right + 0.5f;
-                cont.Contours.Add(new[] { new PointF(left, top), new PointF(right, top), new PointF(right, bottom), new PointF(left, bottom), new PointF(left, top) });
+                RectangleF b = PixelBorder(r);
+                cont.Contours.Add(new[] { new PointF(b.Left, b.Top), new PointF(b.Right, b.Top), new PointF(b.Right, b.Bottom), new PointF(b.Left, b.Bottom), new PointF(b.Left, b.Top) });
             }
             return cont;
         }
+
+        /// <summary>A rectangle of pixel centres to the rectangle along the pixels' borders.</summary>
+        internal static RectangleF PixelBorder(RectangleF r) => RectangleF.FromLTRB(r.Left - 0.5f, r.Top - 0.5f, r.Right + 0.5f, r.Bottom + 0.5f);
 
         public override void Dispose()
         {

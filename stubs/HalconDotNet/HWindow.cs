@@ -159,6 +159,13 @@ namespace HalconDotNet
             return new PointF((float)((column - _col1) * _control.Width / (_col2 - _col1)),
                 (float)((row - _row1) * _control.Height / (_row2 - _row1)));
         }
+
+        /// <summary>Image rectangle (x = column, y = row) to client rectangle, through the part.</summary>
+        internal RectangleF ToClient(RectangleF r)
+        {
+            PointF a = ToClient(r.Top, r.Left), b = ToClient(r.Bottom, r.Right);
+            return RectangleF.FromLTRB(a.X, a.Y, b.X, b.Y);
+        }
     }
 
     public class HMouseEventArgs : EventArgs
@@ -233,21 +240,20 @@ namespace HalconDotNet
                     }
                     else if (s.Object is HImage image && image.IsInitialized())
                     {
-                        PointF a = w.ToClient(0, 0), b = w.ToClient(image.Bitmap.Height, image.Bitmap.Width);
-                        g.DrawImage(image.Bitmap, RectangleF.FromLTRB(a.X, a.Y, b.X, b.Y));
+                        g.DrawImage(image.Bitmap, w.ToClient(new RectangleF(0, 0, image.Bitmap.Width, image.Bitmap.Height)));
                     }
                     else if (s.Object is HRegion region && region.IsInitialized())
                     {
                         foreach (RectangleF r in region.Rectangles)
                         {
-                            PointF a = w.ToClient(r.Top - 0.5, r.Left - 0.5), b = w.ToClient(r.Bottom + 0.5, r.Right + 0.5);
+                            RectangleF c = w.ToClient(HRegion.PixelBorder(r));
                             if (s.Draw == "fill")
                             {
-                                g.FillRectangle(brush, RectangleF.FromLTRB(a.X, a.Y, b.X, b.Y));
+                                g.FillRectangle(brush, c);
                             }
                             else
                             {
-                                g.DrawRectangle(pen, a.X, a.Y, b.X - a.X, b.Y - a.Y);
+                                g.DrawRectangle(pen, c.X, c.Y, c.Width, c.Height);
                             }
                         }
                     }
