@@ -49,7 +49,7 @@ namespace Sense.Algorithm.Chip
         static bool ShowMessageDialog(string message, string title, bool isShowCancel, UIStyle style, bool showMask = true, bool topMost = false)
         {
             Point cursorPos = SystemEx.GetCursorPos();
-            Rectangle curScreenBouds = System.Windows.Forms.Screen.GetBounds(cursorPos);
+            Rectangle curScreenBounds = System.Windows.Forms.Screen.GetBounds(cursorPos);
 
             Form frmMask = null;
             if (showMask)
@@ -60,7 +60,7 @@ namespace Sense.Algorithm.Chip
                 frmMask.Opacity = 0.5;
                 frmMask.ShowInTaskbar = false;
                 frmMask.StartPosition = FormStartPosition.Manual;
-                frmMask.Bounds = curScreenBouds;
+                frmMask.Bounds = curScreenBounds;
                 frmMask.Show();
                 frmMask.TopMost = true;
                 System.Windows.Forms.Application.DoEvents();

@@ -31,12 +31,12 @@ namespace Sense.Algorithm.Chip
             this.components = new System.ComponentModel.Container();
             this.contextMenuStrip1 = new System.Windows.Forms.ContextMenuStrip(this.components);
             this.menFill = new System.Windows.Forms.ToolStripMenuItem();
-            this.memOriginSizeRate = new System.Windows.Forms.ToolStripMenuItem();
+            this.menOriginSizeRate = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripSeparator1 = new System.Windows.Forms.ToolStripSeparator();
             this.menTransRegion = new System.Windows.Forms.ToolStripMenuItem();
             this.item1 = new System.Windows.Forms.ToolStripMenuItem();
             this.menTransRegionEro = new System.Windows.Forms.ToolStripMenuItem();
-            this.tem1Ero = new System.Windows.Forms.ToolStripMenuItem();
+            this.item1Ero = new System.Windows.Forms.ToolStripMenuItem();
             this.menDefectRegion = new System.Windows.Forms.ToolStripMenuItem();
             this.menPreFlaws = new System.Windows.Forms.ToolStripMenuItem();
             this.menMatch = new System.Windows.Forms.ToolStripMenuItem();
@@ -54,7 +54,7 @@ namespace Sense.Algorithm.Chip
             this.contextMenuStrip1.ImageScalingSize = new System.Drawing.Size(20, 20);
             this.contextMenuStrip1.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.menFill,
-            this.memOriginSizeRate,
+            this.menOriginSizeRate,
             this.toolStripSeparator1,
             this.menTransRegion,
             this.menTransRegionEro,
@@ -76,12 +76,12 @@ namespace Sense.Algorithm.Chip
             this.menFill.Text = "填充";
             this.menFill.Click += new System.EventHandler(this.menFill_Click);
             // 
-            // memOriginSizeRate
+            // menOriginSizeRate
             // 
-            this.memOriginSizeRate.Name = "memOriginSizeRate";
-            this.memOriginSizeRate.Size = new System.Drawing.Size(192, 22);
-            this.memOriginSizeRate.Text = "原比例";
-            this.memOriginSizeRate.Click += new System.EventHandler(this.等比例ToolStripMenuItem_Click);
+            this.menOriginSizeRate.Name = "menOriginSizeRate";
+            this.menOriginSizeRate.Size = new System.Drawing.Size(192, 22);
+            this.menOriginSizeRate.Text = "原比例";
+            this.menOriginSizeRate.Click += new System.EventHandler(this.等比例ToolStripMenuItem_Click);
             // 
             // toolStripSeparator1
             // 
@@ -105,16 +105,16 @@ namespace Sense.Algorithm.Chip
             // menTransRegionEro
             // 
             this.menTransRegionEro.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.tem1Ero});
+            this.item1Ero});
             this.menTransRegionEro.Name = "menTransRegionEro";
             this.menTransRegionEro.Size = new System.Drawing.Size(192, 22);
             this.menTransRegionEro.Text = "显示检测区域(缩进后)";
             // 
-            // tem1Ero
+            // item1Ero
             // 
-            this.tem1Ero.Name = "tem1Ero";
-            this.tem1Ero.Size = new System.Drawing.Size(107, 22);
-            this.tem1Ero.Text = "区域1";
+            this.item1Ero.Name = "item1Ero";
+            this.item1Ero.Size = new System.Drawing.Size(107, 22);
+            this.item1Ero.Text = "区域1";
             // 
             // menDefectRegion
             // 
@@ -185,7 +185,7 @@ namespace Sense.Algorithm.Chip
 
         private System.Windows.Forms.ContextMenuStrip contextMenuStrip1;
         private System.Windows.Forms.ToolStripMenuItem menFill;
-        private System.Windows.Forms.ToolStripMenuItem memOriginSizeRate;
+        private System.Windows.Forms.ToolStripMenuItem menOriginSizeRate;
         private System.Windows.Forms.ToolStripMenuItem menTransRegion;
         private System.Windows.Forms.ToolStripMenuItem menDefectRegion;
         private System.Windows.Forms.ToolStripMenuItem menMatch;
@@ -198,7 +198,7 @@ namespace Sense.Algorithm.Chip
         private System.Windows.Forms.ToolStripMenuItem menProcRegion;
         private System.Windows.Forms.ToolStripMenuItem menPreFlaws;
         private System.Windows.Forms.ToolStripMenuItem menTransRegionEro;
-        private System.Windows.Forms.ToolStripMenuItem tem1Ero;
+        private System.Windows.Forms.ToolStripMenuItem item1Ero;
         private System.Windows.Forms.ToolStripSeparator toolStripSeparator3;
         private System.Windows.Forms.ToolStripMenuItem menSpaceImage;
     }

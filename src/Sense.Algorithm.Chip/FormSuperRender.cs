@@ -34,8 +34,8 @@ namespace Sense.Algorithm.Chip
 
         #region 私有成员
 
-        private const int DEFAULT_SCEAL_INDEX = 18;          // 当前缩放倍率
-        private const int SCEAL_MAX_COUNT = 46;
+        private const int DEFAULT_SCALE_INDEX = 18;          // 当前缩放倍率
+        private const int SCALE_MAX_COUNT = 46;
 
         private HalconDotNet.HWindowControl _hWin;           // Halcon控件
         private HalconDotNet.HImage _hImage;                 // 做处理的图片
@@ -62,7 +62,7 @@ namespace Sense.Algorithm.Chip
                                      0.2f, 0.3f, 0.4f, 0.5f, 0.6f, 0.7f, 0.8f, 0.9f, 1f, 1.1f, 1.2f, 1.3f, 1.4f, 1.5f,
                                      1.6f, 1.7f, 1.8f, 1.9f, 2.0f, 2.1f, 2.2f, 2.3f, 2.4f, 2.5f, 2.6f, 2.7f, 2.8f, 2.9f, 3.0f,
                                     4f, 5f, 6f, 7f, 8f, 9f, 10f};          // 比例系数
-        private int _scale_index = DEFAULT_SCEAL_INDEX;      // 当前缩放倍率                              
+        private int _scale_index = DEFAULT_SCALE_INDEX;      // 当前缩放倍率                              
 
         private List<ObjectItem> _lstGraphics = new List<ObjectItem>();
         public List<ObjectItem> LstGraphics { get => _lstGraphics; set => _lstGraphics = value; }
@@ -367,7 +367,7 @@ namespace Sense.Algorithm.Chip
                         _scale_index = 0;
                         return;
                     }
-                    else if (_scale_index >= SCEAL_MAX_COUNT)
+                    else if (_scale_index >= SCALE_MAX_COUNT)
                     {
                         _scale_index = 45;
                         return;
@@ -1186,7 +1186,7 @@ namespace Sense.Algorithm.Chip
                     if (isForceChangedLevel)
                     {
                         _renderRect = new RectangleF(0, 0, 1, 1);
-                        _scale_index = DEFAULT_SCEAL_INDEX;
+                        _scale_index = DEFAULT_SCALE_INDEX;
                     }
                     else
                     {
@@ -1222,7 +1222,7 @@ namespace Sense.Algorithm.Chip
                     if (isForceChangedLevel)
                     {
                         _renderRect = new RectangleF(x, y, width, height);
-                        _scale_index = DEFAULT_SCEAL_INDEX;
+                        _scale_index = DEFAULT_SCALE_INDEX;
                     }
                     else
                     {
