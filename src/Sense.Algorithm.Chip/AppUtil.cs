@@ -86,8 +86,7 @@ namespace Sense.Algorithm.Chip
                 properties = type.GetProperties();
                 foreach (PropertyInfo pro in properties)
                 {
-                    string Name = pro.Name;
-                    object val = pro.GetValue(model, null);
+                    pro.GetValue(model, null);
                 }
             }
 

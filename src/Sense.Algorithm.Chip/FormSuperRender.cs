@@ -182,7 +182,7 @@ namespace Sense.Algorithm.Chip
 
             if (CurrProduct != null)
             {
-                modelPath = CurrProduct.id.ToString() + "/" + "Pos" + CurPos.ToString() + "/";
+                modelPath = CurrProduct.id.ToString() + "/Pos" + CurPos.ToString() + "/";
                 ModelContours = new List<HXLDCont>();
                 for (int i = 0; i < CurrProduct.GetPos(curPos).ChannelCount; i++)
                 {
@@ -191,12 +191,12 @@ namespace Sense.Algorithm.Chip
                     if (System.IO.File.Exists(modelPath + blobName))
                     {
                         cont = new HXLDCont();
-                        cont.ReadObject(modelPath + "model_contour.hobj");
+                        cont.ReadObject(modelPath + blobName);
                     }
                     else
                     {
                         var rd = PlatformSocketHandler.GetBlobConfigByName(PlatformSocketClient.Instance, CurrProduct.materialID, blobName,"");
-                        if (rd.IsSuccess && rd.Datas.Count > 0 && rd.Datas[0].Content.ToArray().Length > 0)
+                        if (rd.IsSuccess && rd.Datas.Count > 0 && rd.Datas[0].Content.Length > 0)
                         {
                             AppCfg.ByteToFile(modelPath + blobName, rd.Datas[0].Content.ToArray());
                             cont = new HXLDCont();
@@ -288,7 +288,6 @@ namespace Sense.Algorithm.Chip
             isCamCfg = false;
             isMagic = false;//魔术棒
             magicSize = 0;
-            rectRegion = null;
             rectRegion = new HRegion();
             rectRegion.GenEmptyRegion();
             grayValue = 0;
@@ -369,7 +368,7 @@ namespace Sense.Algorithm.Chip
                     }
                     else if (_scale_index >= SCALE_MAX_COUNT)
                     {
-                        _scale_index = 45;
+                        _scale_index = SCALE_MAX_COUNT - 1;
                         return;
                     }
                     var old_W = _renderRect.Width;
@@ -378,13 +377,8 @@ namespace Sense.Algorithm.Chip
                     _renderRect.Width = _renderBaseRect.Width * _scale_level[_scale_index];
                     _renderRect.Height = _renderBaseRect.Height * _scale_level[_scale_index];
 
-                    float scale = old_W / _renderRect.Width;
-                    //缩放比例
-                    float mouse_pox_X_old = (float)(propH * old_W);
-                    float mouse_pox_Y_old = (float)(propV * old_H);
-
-                    float width_space = (float)(old_W - _renderRect.Width);
-                    float height_space = (float)(old_H - _renderRect.Height);
+                    float width_space = old_W - _renderRect.Width;
+                    float height_space = old_H - _renderRect.Height;
                     double x_space_wid = width_space * propH;
                     double y_space_wid = height_space * propV;
                     _renderRect.X += (float)x_space_wid;
@@ -588,8 +582,7 @@ namespace Sense.Algorithm.Chip
                 var tAll = new System.Windows.Forms.ToolStripMenuItem[CurrProduct.GetPos(curPos).MulRegions[i].Count];
                 var tAllChannel = new System.Windows.Forms.ToolStripMenuItem[CurrProduct.GetPos(curPos).MulRegions[i].Count];
                 var tAllChannelProc = new System.Windows.Forms.ToolStripMenuItem[CurrProduct.GetPos(curPos).MulRegions[i].Count + 1];
-                System.Windows.Forms.ToolStripMenuItem itemProc = null;
-                itemProc = new System.Windows.Forms.ToolStripMenuItem();
+                var itemProc = new System.Windows.Forms.ToolStripMenuItem();
                 itemProc.Name = "proc_" + i + "_0";
                 itemProc.Text = "所有区域";
                 itemProc.Tag = i;
@@ -853,9 +846,8 @@ namespace Sense.Algorithm.Chip
         {
             string name = (sender as System.Windows.Forms.ToolStripMenuItem).Name;
             string[] names = name.Split('_');
-            string lon = names[2];
             int index;
-            if (int.TryParse(lon, out index))
+            if (int.TryParse(names[2], out index))
             {
                 regionChannelID = (int)(sender as System.Windows.Forms.ToolStripMenuItem).Tag;
                 regionTransID = index;
@@ -868,9 +860,8 @@ namespace Sense.Algorithm.Chip
         {
             string name = (sender as System.Windows.Forms.ToolStripMenuItem).Name;
             string[] names = name.Split('_');
-            string lon = names[2];
             int index;
-            if (int.TryParse(lon, out index))
+            if (int.TryParse(names[2], out index))
             {
                 regionChannelID = (int)(sender as System.Windows.Forms.ToolStripMenuItem).Tag;
                 regionTransID = index;
@@ -884,11 +875,9 @@ namespace Sense.Algorithm.Chip
         {
             string name = (sender as System.Windows.Forms.ToolStripMenuItem).Name;
             string[] names = name.Split('_');
-            string lon1 = names[2];
-            string lon2 = names[3];
             int index1;
             int index2;
-            if (int.TryParse(lon1, out index1) && int.TryParse(lon2, out index2))
+            if (int.TryParse(names[2], out index1) && int.TryParse(names[3], out index2))
             {
                 regionChannelID = (int)(sender as System.Windows.Forms.ToolStripMenuItem).Tag;
                 regionTransID = index1;
@@ -905,9 +894,8 @@ namespace Sense.Algorithm.Chip
         {
             string name = (sender as System.Windows.Forms.ToolStripMenuItem).Name;
             string[] names = name.Split('_');
-            string lon = names[2];
             int index;
-            if (int.TryParse(lon, out index))
+            if (int.TryParse(names[2], out index))
             {
                 int Channel = (int)(sender as System.Windows.Forms.ToolStripMenuItem).Tag;
                 ProductInfo prod = DeepCopyHelper.DeepCopyWithXmlSerializer(CurrProduct);
@@ -1215,7 +1203,7 @@ namespace Sense.Algorithm.Chip
                         width = 1;
                         height = 1 * lhRate / rate;
                         x = 0;
-                        y = -((height - 1) / 2); ;
+                        y = -((height - 1) / 2);
                     }
 
                     _renderBaseRect = new RectangleF(x, y, width, height);
@@ -1267,12 +1255,10 @@ namespace Sense.Algorithm.Chip
             {
                 try
                 {
-                    double deviation = 0; ;
-                    double aread = 0;
+                    double deviation = 0;
                     HImage tmpImg = imgGrab.ReduceDomain(roi);
                     var eim = tmpImg.SobelAmp("sum_abs", 3);
-                    aread = eim.Intensity(roi, out deviation);
-                    mean = aread;
+                    mean = eim.Intensity(roi, out deviation);
                 }
                 catch (Exception)
                 {
@@ -1312,19 +1298,19 @@ namespace Sense.Algorithm.Chip
         private void menDefectRegion_Click(object sender, EventArgs e)
         {
             _defaultShowRegionType = ShowRegionType.DefectRegion;
-            SetHImage(_hImage); ;
+            SetHImage(_hImage);
         }
 
         private void menMatch_Click(object sender, EventArgs e)
         {
             _defaultShowRegionType = ShowRegionType.Match;
-            SetHImage( _hImage); ;
+            SetHImage( _hImage);
         }
 
         private void 显示坐标ToolStripMenuItem_Click(object sender, EventArgs e)
         {
             _defaultShowRegionType = ShowRegionType.Coorderation;
-            SetHImage( _hImage); ;
+            SetHImage( _hImage);
         }
     }
 }
